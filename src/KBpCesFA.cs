@@ -43,8 +43,8 @@ namespace KBpCesFABD
         public KBpCesFA() { }
 
         /// <summary>
-        /// Rebuilds the channel and logs in again with the saved data. The old channel is replaced
-        /// without being closed. A login result of 1 is raised as a COMException carrying the
+        /// Rebuilds the channel and logs in again with the saved data. The old channel is aborted
+        /// once the new one replaces it. A login result of 1 is raised as a COMException carrying the
         /// server's error text.
         /// </summary>
         private void InicializaServer()
@@ -61,8 +61,11 @@ namespace KBpCesFABD
             g_valueA = valueA;
             g_valueB = valueB;
 
-            // Replaces any previous channel. Callers must run this before any other member.
+            // Replaces any previous channel, which is then aborted. Callers must run this before any other member.
+            IKBpCesFAWCF anterior = com;
             com = new KactusDiscovery.ServiceWrapper<IKBpCesFAWCF>(valueA, valueB).Channel;
+            if (anterior != null)
+                ((IClientChannel)anterior).Abort();
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Text;
@@ -180,9 +181,13 @@ namespace KBpCesFABD.Tests
             int errores, registros;
             cliente.AS_ApplyUpdates("Reconexion", new byte[] { 1, 2 }, 0, out errores, ref propietario);
 
+            ICommunicationObject anterior = (ICommunicationObject)typeof(KBpCesFA).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cliente);
+
             host.Abort();
             host = ServidorAplicacion.Abrir(puerto);
             Assert.Equal(new byte[] { 1, 2 }, cliente.AS_GetRecords("Reconexion", -1, out registros, 0, "", ref parametros, ref propietario));
+            // The channel that lost its session is let go, not left open beside the new one.
+            Assert.Equal(CommunicationState.Closed, anterior.State);
             cliente.Dispose();
             host.Close();
         }
