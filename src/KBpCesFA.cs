@@ -36,8 +36,8 @@ namespace KBpCesFABD
         /// <summary>
         /// Kept from Set_Appserver so that a reconnect builds the channel against the same server.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_direccionServidor;
+        private string g_nombreServicio;
         #endregion
         #region Métodos
         public KBpCesFA() { }
@@ -49,7 +49,7 @@ namespace KBpCesFABD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_direccionServidor, g_nombreServicio);
             // ProgramLogin returns 0 on a communication error or timeout, so a failed reconnect is
             // not caught here and surfaces on the retried call.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
@@ -58,8 +58,8 @@ namespace KBpCesFABD
 
         public void Set_Appserver(string valueA, string valueB)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_direccionServidor = valueA;
+            g_nombreServicio = valueB;
 
             // Replaces any previous channel, which is then aborted. Callers must run this before any other member.
             IKBpCesFAWCF anterior = com;
