@@ -225,10 +225,9 @@ namespace KBpCesFABD
             {
                 // Saved before the cast, so even a non-array input is stored for later relogin.
                 g_data_in = p_data_in;
-                object[] pDataIN = (object[])p_data_in;
                 object[] pDataOUT;
 
-                int retorno = com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError);
+                int retorno = com.ProgramLogin((object[])p_data_in, out pDataOUT, out p_txtError);
 
                 p_data_out = pDataOUT;
 
@@ -293,9 +292,8 @@ namespace KBpCesFABD
         {
             try
             {
-                object[] pTmpIN = (object[])pArrPrograma;
                 object[] pTmpOUT;
-                com.BuscarPathProgramaArreglo(pTmpIN, pStParams, pStTipUsua, pStCodUsua, out pTmpOUT);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pTmpOUT);
                 pDataOUT = pTmpOUT;
             }
             catch (FaultException oF) { throw new COMException(oF.Message); }
@@ -308,9 +306,7 @@ namespace KBpCesFABD
         {
             try
             {
-                object[] pTmpIN = (object[])pDataIN;
-                int retorno = com.GenerarRMT(pTmpIN);
-                return retorno;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException oF) { throw new COMException(oF.Message); }
             catch (CommunicationException oC) { throw new COMException(oC.GetType().FullName + "  " + Message); }
@@ -322,8 +318,7 @@ namespace KBpCesFABD
         {
             try
             {
-                object[] tmpDataIN = (object[])pDataIN;
-                com.AsignaEmpresa(tmpDataIN);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException oF) { throw new COMException(oF.Message); }
             catch (CommunicationException oC) { throw new COMException(oC.GetType().FullName + "  " + Message); }
@@ -340,15 +335,14 @@ namespace KBpCesFABD
         {
             try
             {
-                object[] tmp_Ent = (object[])pDataIN;
                 object[] tmp_sal;
-                int rt = com.EjecutarSQL( tmp_Ent, out tmp_sal, out pStError);
+                int rt = com.EjecutarSQL((object[])pDataIN, out tmp_sal, out pStError);
                 pDataOUT =tmp_sal;
                 return rt;
             }
             catch (FaultException oF) { throw new COMException(oF.Message); }
-            catch (CommunicationException) { InicializaServer(); object[] tmp_Ent = (object[])pDataIN; object[] tmp_sal; int rt = com.EjecutarSQL(tmp_Ent, out tmp_sal, out pStError); pDataOUT = tmp_sal; return rt; }
-            catch (TimeoutException) { InicializaServer(); object[] tmp_Ent = (object[])pDataIN; object[] tmp_sal; int rt = com.EjecutarSQL(tmp_Ent, out tmp_sal, out pStError); pDataOUT = tmp_sal; return rt; }
+            catch (CommunicationException) { InicializaServer(); object[] tmp_sal; int rt = com.EjecutarSQL((object[])pDataIN, out tmp_sal, out pStError); pDataOUT = tmp_sal; return rt; }
+            catch (TimeoutException) { InicializaServer(); object[] tmp_sal; int rt = com.EjecutarSQL((object[])pDataIN, out tmp_sal, out pStError); pDataOUT = tmp_sal; return rt; }
             catch (Exception oE) { throw new COMException(oE.GetType().FullName + "  " + oE.Message); }
         }
         #endregion
