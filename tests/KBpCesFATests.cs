@@ -28,7 +28,7 @@ namespace KBpCesFABD.Tests
     }
 
     /// <summary>
-    /// Every job through KBpCesFA, joined as the desktop client joins it.
+    /// Every operation through KBpCesFA, called as the desktop client calls it.
     /// </summary>
     public class KBpCesFATests : IClassFixture<ServidorFixture>
     {
